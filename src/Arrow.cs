@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Arrow : MonoBehaviour
+{
+    void OnTriggerEnter2D(Collider2D hit) {
+        // Hits on anything not tagged Wall or Player leave the arrow flying.
+        if (hit.gameObject.CompareTag("Wall"))
+        {   // Bullet collided with wall
+            Destroy(gameObject);
+        }
+        else if (hit.gameObject.CompareTag("Player"))
+        {   // Bullet collided with player
+            hit.GetComponent<PlayerCombat>().takeDamageFromEnemy(20);
+            Destroy(gameObject);
+        }
+    }
+
+}

@@ -1,0 +1,70 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+
+/// <summary>
+/// A chest that multiplies the player's jump force by 1.4 for coins.
+/// </summary>
+public class BuyItemJumpPotion : MonoBehaviour
+{
+    InputControls controls;
+    PlayerMovement playerMovement;
+    public SpriteRenderer spriteRenderer;
+    public Sprite nextSprite;
+
+    bool contact = false;
+    public int cost;
+
+    private void Awake()
+    {
+        controls = new InputControls();
+
+        controls.Gameplay.Use.performed += ctx => Buy();
+    }
+
+    private void Start()
+    {
+        playerMovement = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMovement>();
+    }
+
+    private void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.E))
+        {
+            Buy();
+        }
+    }
+
+    /// <summary>
+    /// Repeat purchases compound the boost. Two buys give 1.4 × 1.4 = 1.96 times the jump.
+    /// </summary>
+    private void Buy()
+    {
+        if (contact && Inventory.instance.coinsCount >= cost)
+        {
+            spriteRenderer.sprite = nextSprite;
+            foreach (Transform child in transform)
+            {
+                Destroy(child.gameObject);
+            }
+            playerMovement.jumpForce *= 1.4f;
+            Inventory.instance.SpendCoins(cost);
+            FindObjectOfType<AudioManager>().Play("OpenChest");
+        }
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Player"))
+        {
+            contact = true;
+        }
+    }
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Player"))
+        {
+            contact = false;
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using TMPro;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class MenuButtonShop : MonoBehaviour
+{
+    private TextMeshPro text;
+    Animator fadeSystem;
+    PlayerState playerState;
+
+    public Slider slider;
+
+    private bool isPlayerColliding = false;
+    private float timer = 18;
+
+
+    void Awake()
+    {
+        text = gameObject.transform.GetChild(0).gameObject.GetComponent<TextMeshPro>();
+        fadeSystem = GameObject.Find("FadeSystem").GetComponent<Animator>();
+        playerState = GameObject.Find("Player").GetComponent<PlayerState>();
+    }
+
+    void OnTriggerEnter2D(Collider2D hit)
+    {
+        if (hit.gameObject.tag == "Player") {
+            text.color = Color.green;
+
+            isPlayerColliding = true;
+            slider.gameObject.SetActive(true);
+            StartCoroutine(StartCountdown());
+        }
+    }
+
+    void OnTriggerExit2D(Collider2D other)
+    {
+        if (other.gameObject.tag == "Player")
+        {
+            text.color = Color.white;
+            isPlayerColliding = false;
+            timer = 18;
+            slider.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Same hold-to-confirm timing as the other menu buttons: 18 ticks of 0.1 s.
+    /// </summary>
+    public IEnumerator StartCountdown(float countdownValue = 10)
+    {
+        var timerMax = timer;
+        while (timer > 0 && isPlayerColliding) {
+            slider.value = timerMax - timer;
+            yield return new WaitForSeconds(0.1f);
+            timer--;
+            if (timer <= 0) { 
+                // Player state is reset before the Shop scene loads.
+                playerState.resetPlayer();
+                fadeSystem.SetTrigger("FadeIn");
+                yield return new WaitForSeconds(0.5f);
+                SceneManager.LoadScene("Shop");
+            }
+        }
+    }
+}
