@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine with the start's scenes registered, runs the game's
+/// frames, and fails if a script threw on the way.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly TextWriter console = Console.Out;
+    protected readonly StringWriter Log = new StringWriter();
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        PauseMenu.isPaused = false;
+        File.Delete("data.bin");
+        Console.SetOut(Log);
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Assert.Empty(Engine.Errors);
+    }
+
+    /// <summary>Loads a scene holding the start's common objects and the test's own.</summary>
+    protected static void Load(Action build, string name = "Level05")
+    {
+        Engine.AddScene(name, () => { Scenes.Common(); build(); });
+        LoadScene(name);
+    }
+
+    protected static void LoadScene(string name)
+    {
+        SceneManager.LoadScene(name);
+        Engine.Step(2);
+    }
+
+    protected static void Run(float seconds) => Engine.Step((int)Math.Round(seconds / Time.fixedDeltaTime));
+
+    /// <summary>Holds the keys for the given frames, then lets go.</summary>
+    protected static void Press(KeyCode key, int frames = 1)
+    {
+        Engine.Hold(key);
+        Engine.Step(frames);
+        Engine.Hold();
+    }
+
+    protected static GameObject Player => GameObject.Find("Player");
+    protected static T Get<T>(string name = "Player") => GameObject.Find(name).GetComponent<T>();
+    protected static void Place(string name, float x, float y) => GameObject.Find(name).transform.position = new Vector3(x, y);
+    protected static bool Played(string sound) => Array.Find(AudioManager.instance.sounds, s => s.name == sound).source.isPlaying;
+}

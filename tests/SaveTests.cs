@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CoinAndSaveTests : GameTest
+{
+    [Fact]
+    public void J10_ACoinTouchedIsCountedShownAndGone()
+    {
+        Load(() => { Scenes.Floor(-5, 10); Scenes.Block("Coin", 2, 0.5f, 0.5f, 0.5f, 0, true).AddComponent<PickUpObject>().value = 3; });
+        Press(KeyCode.RightArrow, 15);
+        Assert.Equal(3, Inventory.instance.coinsCount);
+        Assert.Equal("3", Get<Text>("CoinText").text);
+        Assert.True(Played("CoinCollect"));
+        Assert.Null(GameObject.Find("Coin"));
+    }
+
+    [Fact]
+    public void J10_AFallingCoinCountsOnCollisionAndASecondInventoryOnlyWarns()
+    {
+        Load(() =>
+        {
+            Scenes.Floor(-5, 10);
+            GameObject coin = Scenes.Block("FallingCoin", 0, 4, 0.5f, 0.5f);
+            coin.AddComponent<Rigidbody2D>();
+            coin.AddComponent<FallingCoin>().value = 2;
+            Scenes.Make("Inventory2", 0, 0).AddComponent<Inventory>();
+        });
+        Assert.Contains("plusieurs instance d'inventory", Log.ToString());
+        Run(1);
+        Assert.Equal(2, Inventory.instance.coinsCount);
+        Assert.Null(GameObject.Find("FallingCoin"));
+        Assert.Null(Get<Inventory>("Inventory2").coinsCountText);
+    }
+
+    [Fact]
+    public void J11_ALevelSavesAtStartAndLoadPutsTheSavedStateBack()
+    {
+        Load(() => Scenes.Floor(-5, 5), "Level03");
+        Assert.Equal(3, SaveSystem.LoadPlayer().currentLevel);
+        var (state, health, movement) = (Get<PlayerState>(), Get<PlayerHealth>(), Get<PlayerMovement>());
+        (health.currentHealth, health.currentShield, movement.airJumpMax, Inventory.instance.coinsCount) = (70, 20, 2, 9);
+        state.SavePlayer();
+        health.setHealth(10);
+        health.setShield(0);
+        movement.setMaxAirJump(0);
+        Inventory.instance.SetCoins(0);
+        state.LoadPlayer();
+        Assert.Equal((3, 70, 20, 2, 9, 3), (state.currentLevel, health.currentHealth, health.currentShield, movement.airJumpMax, Inventory.instance.coinsCount, state.maxLevel));
+    }
+
+    [Serializable]
+    class NotPlayerData { public int level = 9; }
+
+    [Fact]
+    public void J11_NoSaveFileChangesNothingAndAFileOfAnotherTypeIsRefused()
+    {
+        Load(() => Scenes.Floor(-5, 5), "Menu");
+        Get<PlayerHealth>().currentHealth = 40;
+        Get<PlayerState>().LoadPlayer();
+        Assert.Contains("Save file not found", Log.ToString());
+        Assert.Equal(40, Get<PlayerHealth>().currentHealth);
+        using (FileStream file = File.Create("data.bin")) new BinaryFormatter().Serialize(file, new NotPlayerData());
+        Assert.Throws<SerializationException>(() => SaveSystem.LoadPlayer());
+    }
+}
