@@ -10,7 +10,7 @@ using TMPro;
 /// </summary>
 public static class Scenes
 {
-    public const int Ground = 8, PlayerLayer = 9, Ladder = 10, Wall = 11, HookSpot = 12, Jumper = 13, Enemy = 14;
+    public const int Ground = 8, PlayerLayer = 9, Ladder = 10, Wall = 11, HookSpot = 12, Jumper = 13, EnemyLayer = 14;
 
     public static readonly string[] Sounds =
     {
@@ -58,15 +58,32 @@ public static class Scenes
         return slider;
     }
 
+    /// <summary>A health bar whose colour goes from red when empty to green when full.</summary>
+    public static HealthBar Bar(string name, Transform parent = null)
+    {
+        HealthBar bar = Make(name, 0, 0, parent).AddComponent<HealthBar>();
+        (bar.slider, bar.fill) = (bar.gameObject.AddComponent<Slider>(), bar.gameObject.AddComponent<Image>());
+        bar.gradient = new Gradient { colorKeys = new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.yellow, 0.5f), new GradientColorKey(Color.green, 1) } };
+        return bar;
+    }
+
+    /// <summary>An Enemy-tagged body on the enemy layer with its health.</summary>
+    public static EnemyHealth Enemy(string name, float x, float y, Transform parent = null)
+    {
+        GameObject enemy = Block(name, x, y, 1, 1.5f, EnemyLayer, parent: parent);
+        enemy.tag = "Enemy";
+        enemy.AddComponent<Rigidbody2D>().isKinematic = true;
+        Art(enemy);
+        EnemyHealth health = enemy.AddComponent<EnemyHealth>();
+        (health.animator, health.componentsToDisableOnDeath) = (enemy.AddComponent<Animator>(), new Behaviour[0]);
+        return health;
+    }
+
     /// <summary>What every scene needs, kept across loads by the GameManager.</summary>
     public static void Common()
     {
         GameObject canvas = Make("Canvas", 0, 0);
-        GameObject healthBar = Make("HealthBar", 0, 0, canvas.transform);
-        HealthBar health = healthBar.AddComponent<HealthBar>();
-        health.slider = healthBar.AddComponent<Slider>();
-        health.fill = healthBar.AddComponent<Image>();
-        health.gradient = new Gradient { colorKeys = new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.yellow, 0.5f), new GradientColorKey(Color.green, 1) } };
+        Bar("HealthBar", canvas.transform);
         ShieldBar shield = Make("ShieldBar", 0, 0, canvas.transform).AddComponent<ShieldBar>();
         shield.slider = Slider(shield.transform, "ShieldSlider", 50);
         shield.fill = shield.slider.gameObject.AddComponent<Image>();
@@ -132,7 +149,7 @@ public static class Scenes
 
         PlayerCombat combat = player.AddComponent<PlayerCombat>();
         (combat.playerRb, combat.shuriken, combat.animator, combat.VFX) = (rb, shurikenBody, animator, vfx);
-        (combat.playerCenter, combat.EnemyLayer) = (center, 1 << Enemy);
+        (combat.playerCenter, combat.EnemyLayer) = (center, 1 << EnemyLayer);
 
         PlayerHealth health = player.AddComponent<PlayerHealth>();
         (health.graphics, health.anim) = (sprite, animator);
@@ -194,14 +211,11 @@ public static class Scenes
             Block("Coin", x, 0.5f, 0.5f, 0.5f, 0, true).AddComponent<PickUpObject>();
         Block("Spikes", 10, 0.25f, 1, 0.5f, 0, true).AddComponent<Spikes>();
 
-        GameObject enemy = Block("Enemy", 18, 0.75f, 1, 1.5f, Enemy);
-        enemy.tag = "Enemy";
-        enemy.AddComponent<Rigidbody2D>().isKinematic = true;
-        EnemyPatrol patrol = enemy.AddComponent<EnemyPatrol>();
-        (patrol.speed, patrol.hitBox, patrol.graphics) = (2, enemy.GetComponent<BoxCollider2D>(), Art(enemy));
+        EnemyHealth enemy = Enemy("Enemy", 18, 0.75f);
+        EnemyPatrol patrol = enemy.gameObject.AddComponent<EnemyPatrol>();
+        (patrol.speed, patrol.hitBox, patrol.graphics) = (2, enemy.GetComponent<BoxCollider2D>(), enemy.GetComponent<SpriteRenderer>());
         patrol.waypoints = new[] { Make("Waypoint", 16, 0.75f).transform, Make("Waypoint", 22, 0.75f).transform };
-        EnemyHealth health = enemy.AddComponent<EnemyHealth>();
-        (health.animator, health.componentsToDisableOnDeath) = (enemy.AddComponent<Animator>(), new Behaviour[] { patrol });
+        enemy.componentsToDisableOnDeath = new Behaviour[] { patrol };
 
         GameObject door = Block("Door", 30, 1.5f, 1, 3, 0, true);
         OpenDoor open = door.AddComponent<OpenDoor>();

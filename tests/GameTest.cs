@@ -53,6 +53,17 @@ public abstract class GameTest : IDisposable
         Engine.Hold();
     }
 
+    /// <summary>A Boss-tagged body on the enemy layer with its health and "BossHealthBar".</summary>
+    protected static BossHealth Boss(float x, float y)
+    {
+        Scenes.Bar("BossHealthBar");
+        GameObject boss = Scenes.Block("Boss", x, y, 2, 2, Scenes.EnemyLayer);
+        boss.tag = "Boss";
+        BossHealth health = boss.AddComponent<BossHealth>();
+        health.animator = boss.AddComponent<Animator>();
+        return health;
+    }
+
     protected static GameObject Player => GameObject.Find("Player");
     protected static T Get<T>(string name = "Player") => GameObject.Find(name).GetComponent<T>();
     protected static void Place(string name, float x, float y) => GameObject.Find(name).transform.position = new Vector3(x, y);
