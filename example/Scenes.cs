@@ -175,14 +175,14 @@ public static class Scenes
         return spawn;
     }
 
-    static T Button<T>(string name, float x, Color label) where T : Component
+    public static T Button<T>(string name, float x, Color label) where T : Component
     {
         GameObject button = Block(name, x, 1, 1.5f, 2, 0, true);
         Make("Label", 0, 1.5f, button.transform).AddComponent<TextMeshPro>().color = label;
         return button.AddComponent<T>();
     }
 
-    static Slider ButtonSlider(Component button)
+    public static Slider ButtonSlider(Component button)
     {
         Slider slider = Slider(button.transform, "Slider", 18);
         slider.gameObject.SetActive(false);

@@ -61,19 +61,19 @@ public class LoadSceneFromMenu : MonoBehaviour
                 {
                     // A currentLevel of -1 loads the level after the highest one reached. For
                     // example, a maxLevel of 2 loads "Level03".
-                    SceneManager.LoadScene("Level0" + Convert.ToString(player.maxLevel + 1));
+                    SceneManager.LoadScene("Level" + (player.maxLevel + 1).ToString("00"));
                 }
                 else 
                 {
                     if (player.currentLevel < 10)
                     {
-                        // Scene names are padded with "Level0". For example, a currentLevel of 3
-                        // loads "Level04".
-                        SceneManager.LoadScene("Level0" + Convert.ToString(player.currentLevel + 1));
+                        // Level numbers are padded to two digits. For example, a currentLevel of 3
+                        // loads "Level04" and one of 9 loads "Level10".
+                        SceneManager.LoadScene("Level" + (player.currentLevel + 1).ToString("00"));
                     }
                     else
                     {
-                        SceneManager.LoadScene(Convert.ToString(player.currentLevel + 1));
+                        SceneManager.LoadScene("Level" + Convert.ToString(player.currentLevel + 1));
                     }
                 }
                 

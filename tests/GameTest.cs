@@ -31,7 +31,7 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Loads a scene holding the start's common objects and the test's own.</summary>
-    protected static void Load(Action build, string name = "Level05")
+    protected static void Load(Action build, string name = "Level00")
     {
         Engine.AddScene(name, () => { Scenes.Common(); build(); });
         LoadScene(name);
