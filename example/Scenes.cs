@@ -236,7 +236,7 @@ public static class Scenes
         Chest<BuyItemSpeedPotion>(15, (c, r, s) => (c.spriteRenderer, c.nextSprite, c.cost) = (r, s, 5));
     }
 
-    static void Chest<T>(float x, System.Action<T, SpriteRenderer, Sprite> setUp) where T : Component
+    public static void Chest<T>(float x, System.Action<T, SpriteRenderer, Sprite> setUp) where T : Component
     {
         GameObject chest = Block(typeof(T).Name, x, 0.5f, 1, 1, 0, true);
         Make("Price", 0, 1, chest.transform).AddComponent<TextMeshPro>().text = "5";
