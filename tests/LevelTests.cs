@@ -114,8 +114,8 @@ public class LevelTests : GameTest
             Scenes.Block("Purple Portal", -6, 1, 1, 2, 0, true).AddComponent<PortalPurple>();
         });
         Place("Player", 3, 0.9f);
-        Run(0.5f);
-        Assert.Equal(-6, X("Player"));
+        for (int frame = 0; frame < 20; frame++, Engine.Step())
+            Assert.Equal(frame == 0 ? 3 : -6, X("Player"));
         Place("Player", 0, 0.9f);
         Run(0.1f);
         Place("Player", -6, 0.9f);
