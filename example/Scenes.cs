@@ -132,7 +132,7 @@ public static class Scenes
         LineRenderer line = player.AddComponent<LineRenderer>();
         line.enabled = false;
 
-        GameObject shuriken = Engine.MakeAsset(Block("Shuriken", 0, 0, 0.4f, 0.4f, PlayerLayer, true));
+        GameObject shuriken = Engine.MakeAsset(Block("Shuriken", 0, 0, 0.4f, 0.4f, 0, true));
         Rigidbody2D shurikenBody = shuriken.AddComponent<Rigidbody2D>();
         shurikenBody.isKinematic = true;
         Art(shuriken);

@@ -81,7 +81,6 @@ namespace UnityEngine
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     /// <summary>Draws nothing: gizmos are the editor's.</summary>

@@ -10,10 +10,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        string objectName;
         internal bool destroyed;
 
-        public virtual string name { get => objectName; set => objectName = value; }
+        public string name { get; set; }
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static bool operator ==(Object a, Object b) => !a || !b ? !a && !b : ReferenceEquals(a, b);
@@ -30,14 +29,10 @@ namespace UnityEngine
             if (go) go.kept = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Engine.Instantiate(original, null, position);
-            ((copy as Component)?.transform ?? (copy as GameObject).transform).rotation = rotation;
-            return copy;
-        }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
+            Engine.Instantiate(original, parent, Vector3.zero, Quaternion.identity);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Engine.Instantiate(original, null, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object =>
             Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
@@ -51,7 +46,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; }
 
-        public GameObject(string name = "New Game Object")
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
@@ -103,8 +98,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInParent<T>() where T : Component
@@ -134,7 +127,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal bool awoken, started;
+        internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);

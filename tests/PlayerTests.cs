@@ -173,7 +173,7 @@ public class PlayerTests : GameTest
         {
             Scenes.Enemy("Near", 1.5f, 0.75f);
             Scenes.Enemy("Far", 5, 0.75f);
-            Scenes.Enemy("Untagged", -0.5f, 3).tag = "Untagged";
+            Scenes.Enemy("Untagged", -0.5f, 3).gameObject.tag = "Untagged";
             Boss(-1.5f, 1);
         });
         Press(KeyCode.J);
