@@ -176,7 +176,6 @@ namespace UnityEngine
             {
                 newParent.children.Add(this);
                 gameObject.kept = false;
-                if (newParent.gameObject.asset) Engine.MakeAsset(gameObject);
             }
             position = world;
         }

@@ -193,18 +193,22 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J6_J7_SwordAndBlockWaitOutTheirCooldown()
+    public void J6_J7_J8_SwordBlockAndShurikenWaitOutTheirCooldown()
     {
         OnFloor();
         Animator animator = Get<Animator>();
         Press(KeyCode.J);
         Press(KeyCode.K);
+        Press(KeyCode.L);
         animator.ResetTrigger("Attack");
         animator.ResetTrigger("Block");
         Run(0.5f);
         Press(KeyCode.J);
         Press(KeyCode.K);
+        Press(KeyCode.L);
         Assert.False(animator.GetTrigger("Attack") || animator.GetTrigger("Block"));
+        Run(0.7f);
+        Assert.Null(GameObject.Find("Shuriken"));
         Run(0.5f);
         Press(KeyCode.J);
         Press(KeyCode.K);

@@ -38,7 +38,7 @@ public class CoinAndSaveTests : GameTest
     }
 
     [Fact]
-    public void J11_ALevelSavesAtStartAndLoadPutsTheSavedStateBack()
+    public void J11_ALevelSavesAtStartAndLaunchGameLoadsTheSavedStateBack()
     {
         Load(() => Scenes.Floor(-5, 5), "Level03");
         Assert.Equal(3, SaveSystem.LoadPlayer().currentLevel);
@@ -49,7 +49,8 @@ public class CoinAndSaveTests : GameTest
         health.setShield(0);
         movement.setMaxAirJump(0);
         Inventory.instance.SetCoins(0);
-        state.LoadPlayer();
+        Scenes.Make("LaunchGame", 0, 0).AddComponent<LaunchGame>();
+        Engine.Step();
         Assert.Equal((3, 70, 20, 2, 9, 3), (state.currentLevel, health.currentHealth, health.currentShield, movement.airJumpMax, Inventory.instance.coinsCount, state.maxLevel));
     }
 
