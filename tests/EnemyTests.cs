@@ -6,8 +6,6 @@ public class EnemyTests : GameTest
 {
     const int PlayerMask = 1 << Scenes.PlayerLayer, WallMask = 1 << Scenes.Wall;
 
-    static void OnFloor(System.Action more) => Load(() => { Scenes.Floor(-10, 10); more(); });
-    static float X(string name) => GameObject.Find(name).transform.position.x;
     static GameObject Body(string name, float x) => Scenes.Block(name, x, 0.75f, 1, 1.5f, Scenes.EnemyLayer);
     static PlayerHealth Health => Get<PlayerHealth>();
 
@@ -315,7 +313,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void J31_EachSoundPlaysOnItsOwnSourceAroundItsBaseAndTheFirstManagerIsKept()
     {
-        Load(() => Scenes.Floor(-10, 10));
+        OnFloor();
         AudioManager audio = AudioManager.instance;
         Assert.Equal(Scenes.Sounds.Length, audio.gameObject.GetComponents<AudioSource>().Length);
         audio.Play("Jump");

@@ -37,6 +37,9 @@ public abstract class GameTest : IDisposable
         LoadScene(name);
     }
 
+    /// <summary>Loads a level with a floor from x = -30 to 10, walled at both ends, and the test's objects.</summary>
+    protected static void OnFloor(Action more = null) => Load(() => { Scenes.Floor(-30, 10); more?.Invoke(); });
+
     protected static void LoadScene(string name)
     {
         SceneManager.LoadScene(name);
@@ -66,6 +69,7 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Player => GameObject.Find("Player");
     protected static T Get<T>(string name = "Player") => GameObject.Find(name).GetComponent<T>();
+    protected static float X(string name) => GameObject.Find(name).transform.position.x;
     protected static void Place(string name, float x, float y) => GameObject.Find(name).transform.position = new Vector3(x, y);
     protected static bool Played(string sound) => Array.Find(AudioManager.instance.sounds, s => s.name == sound).source.isPlaying;
 }

@@ -4,8 +4,6 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-    static void OnFloor(System.Action more) => Load(() => { Scenes.Floor(-10, 10); more(); });
-    static float X(string name) => GameObject.Find(name).transform.position.x;
 
     [Fact]
     public void J19_EachShopChestSellsItsItemForItsCostWithE()

@@ -76,9 +76,8 @@ public class MenuTests : GameTest
     [Fact]
     public void J13_ChangeMenuSwapsThePageAndLevelSelectLoadsAReachedLevel()
     {
-        Load(() =>
+        OnFloor(() =>
         {
-            Scenes.Floor(-10, 10);
             GameObject page = Scenes.Make("Page1", 0, 0), next = Scenes.Make("Page2", 0, 0);
             next.SetActive(false);
             ChangeMenu change = Pad<ChangeMenu>("Next", 0);
@@ -97,9 +96,8 @@ public class MenuTests : GameTest
     [Fact]
     public void J13_LevelSelectRefusesALevelTooFarAheadAndQuitGameButtonQuits()
     {
-        Load(() =>
+        OnFloor(() =>
         {
-            Scenes.Floor(-10, 10);
             LoadSpecificLevel level = Pad<LoadSpecificLevel>("Level02", 0);
             (level.sceneName, level.timer, level.slider) = ("Level02", 18, Scenes.ButtonSlider(level));
             QuitGameButton quit = Pad<QuitGameButton>("QuitGame", 4);
@@ -116,7 +114,7 @@ public class MenuTests : GameTest
     [Fact]
     public void J13_LoadSceneFromMenuLoadsLevel01TheLevelAfterTheHighestOrTheNextLevel()
     {
-        Load(() => Scenes.Floor(-10, 10));
+        OnFloor();
         foreach (var (current, max, scene) in new[] { (0, 0, "Level01"), (-1, 9, "Level10"), (12, 0, "Level13") })
         {
             Engine.AddScene(scene, () => Scenes.Floor(-10, 10));
@@ -275,9 +273,8 @@ public class MenuTests : GameTest
     [Fact]
     public void J17_ACheckpointMovesTheSpawnOnceAndTheDeathZoneSendsThePlayerThere()
     {
-        Load(() =>
+        OnFloor(() =>
         {
-            Scenes.Floor(-10, 10);
             Scenes.Make("PlayerSpawn", 0, 1, tag: "PlayerSpawn");
             Scenes.Block("CheckPoint", 3, 1, 0.5f, 2, 0, true).AddComponent<CheckPoint>();
             Scenes.Block("DeathZone", 6, 1, 0.5f, 2, 0, true).AddComponent<DeathZone>();

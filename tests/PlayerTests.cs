@@ -3,7 +3,6 @@ using Xunit;
 
 public class PlayerTests : GameTest
 {
-    static void OnFloor(System.Action more = null) => Load(() => { Scenes.Floor(-30, 10); more?.Invoke(); });
     static Rigidbody2D Body => Get<Rigidbody2D>();
 
     static void Spot(float x, float y) => Scenes.Block("HookSpot", x, y, 0.3f, 0.3f, Scenes.HookSpot, true);

@@ -11,7 +11,7 @@ public class CoinAndSaveTests : GameTest
     [Fact]
     public void J10_ACoinTouchedIsCountedShownAndGone()
     {
-        Load(() => { Scenes.Floor(-5, 10); Scenes.Block("Coin", 2, 0.5f, 0.5f, 0.5f, 0, true).AddComponent<PickUpObject>().value = 3; });
+        OnFloor(() => Scenes.Block("Coin", 2, 0.5f, 0.5f, 0.5f, 0, true).AddComponent<PickUpObject>().value = 3);
         Press(KeyCode.RightArrow, 15);
         Assert.Equal(3, Inventory.instance.coinsCount);
         Assert.Equal("3", Get<Text>("CoinText").text);
@@ -22,9 +22,8 @@ public class CoinAndSaveTests : GameTest
     [Fact]
     public void J10_AFallingCoinCountsOnCollisionAndASecondInventoryOnlyWarns()
     {
-        Load(() =>
+        OnFloor(() =>
         {
-            Scenes.Floor(-5, 10);
             GameObject coin = Scenes.Block("FallingCoin", 0, 4, 0.5f, 0.5f);
             coin.AddComponent<Rigidbody2D>();
             coin.AddComponent<FallingCoin>().value = 2;
