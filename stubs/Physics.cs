@@ -102,13 +102,11 @@ namespace UnityEngine
 
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             colliders = Colliders();
+            List<Rigidbody2D> bodies = colliders.Select(c => c.GetComponentInParent<Rigidbody2D>()).ToList();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
-                {
-                    BoxCollider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rb = b.GetComponentInParent<Rigidbody2D>();
-                    if (a.gameObject != b.gameObject && (ra || rb) && (ra != rb) && Meets(a, b, Touch)) now.Add((a, b));
-                }
+                    if ((bodies[i] || bodies[j]) && bodies[i] != bodies[j] && Meets(colliders[i], colliders[j], Touch))
+                        now.Add((colliders[i], colliders[j]));
             var before = contacts;
             contacts = now;
             foreach (var (a, b) in now.Where(p => !before.Contains(p))) Send(a, b, "Enter");
