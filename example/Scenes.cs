@@ -67,7 +67,7 @@ public static class Scenes
         return bar;
     }
 
-    /// <summary>An Enemy-tagged body on the enemy layer with its health.</summary>
+    /// <summary>An Enemy-tagged body on the enemy layer with its health, hidden by its death clip's event.</summary>
     public static EnemyHealth Enemy(string name, float x, float y, Transform parent = null)
     {
         GameObject enemy = Block(name, x, y, 1, 1.5f, EnemyLayer, parent: parent);
@@ -76,6 +76,7 @@ public static class Scenes
         Art(enemy);
         EnemyHealth health = enemy.AddComponent<EnemyHealth>();
         (health.animator, health.componentsToDisableOnDeath) = (enemy.AddComponent<Animator>(), new Behaviour[0]);
+        health.animator.AddEvent("IsDead", "disableObjEvent", 0.5f);
         return health;
     }
 
@@ -116,7 +117,7 @@ public static class Scenes
         manager.AddComponent<DontDestroyOnLoadScene>().objects = new[] { manager, player, camera, canvas, fade, pause.gameObject, events };
     }
 
-    /// <summary>The player rig: body, box, art, animator, rope, line, its centre, ground check and VFX.</summary>
+    /// <summary>The player rig: body, box, art, animator (its attack clip's hit event), rope, line, its centre, ground check and VFX.</summary>
     public static GameObject Player(Inventory inventory)
     {
         GameObject player = Make("Player", 0, 1, tag: "Player", layer: PlayerLayer);
@@ -127,6 +128,7 @@ public static class Scenes
         player.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1.8f);
         SpriteRenderer sprite = Art(player);
         Animator animator = player.AddComponent<Animator>();
+        animator.AddEvent("Attack", "didAttackHitEvent", 0.2f);
         DistanceJoint2D rope = player.AddComponent<DistanceJoint2D>();
         rope.enabled = false;
         LineRenderer line = player.AddComponent<LineRenderer>();

@@ -100,7 +100,7 @@ public class MovesPlayerMenu : MonoBehaviour
 
     private void MovePlayer(float _horizontalMovement, float _verticalMovement)
     {
-        Vector3 targetVelocity = new Vector2(_horizontalMovement, _verticalMovement);
+        Vector3 targetVelocity = new Vector2(_horizontalMovement, isClimbing ? _verticalMovement : rb.velocity.y);
         // SmoothDamp reaches the target velocity over about 0.05 s. The velocity field carries its
         // internal rate between calls.
         rb.velocity = Vector3.SmoothDamp(rb.velocity, targetVelocity, ref velocity, .05f);

@@ -87,6 +87,7 @@ public class PauseMenu : MonoBehaviour
         playerCombat.enabled = true;
         playerMovement.enabled = true;
         pauseMenuUI.SetActive(false);
+        isPaused = false;
         playerHealth.ResetLevel();
         StartCoroutine(restartCo());
     }
@@ -106,6 +107,7 @@ public class PauseMenu : MonoBehaviour
         playerState.SavePlayer();
         pauseMenuUI.SetActive(false);
         Time.timeScale = 1f;
+        isPaused = false;
         StartCoroutine(loadMenuCo());
     }
 

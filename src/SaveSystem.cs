@@ -42,7 +42,7 @@ public static class SaveSystem
         }
         else
         {
-            Debug.Log("Save file not found" + path);
+            Debug.Log("Save file not found: " + path);
             return null;
         }
     }

@@ -12,7 +12,8 @@ public class SpawnPlayer : MonoBehaviour
         // reused.
         if (GameObject.FindGameObjectWithTag("Player") == null && needPlayer)
         {
-            GameObject gameObject = Instantiate(Prefab, this.transform);
+            GameObject gameObject = Instantiate(Prefab, this.transform.position, Quaternion.identity);
+            gameObject.name = "Player";
         }
         if(invinciblePlayer)
         {

@@ -13,11 +13,23 @@ namespace UnityEngine
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly List<(string state, StateMachineBehaviour behaviour)> behaviours = new List<(string, StateMachineBehaviour)>();
+        readonly List<(string parameter, string method, float seconds)> events = new List<(string, string, float)>();
         string state = "";
 
-        public void SetTrigger(string name) => triggers.Add(name);
+        public void SetTrigger(string name)
+        {
+            triggers.Add(name);
+            Fire(name);
+        }
+
         public void ResetTrigger(string name) => triggers.Remove(name);
-        public void SetBool(string name, bool value) => bools[name] = value;
+
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            if (value) Fire(name);
+        }
+
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
@@ -35,6 +47,15 @@ namespace UnityEngine
 
         /// <summary>Host: attaches a behaviour to a state, as the controller asset would.</summary>
         public void AddBehaviour(string stateName, StateMachineBehaviour behaviour) => behaviours.Add((stateName, behaviour));
+
+        /// <summary>Host: ties an animation event to a trigger or bool, as a clip's event would: once it is set, the method is sent after the seconds.</summary>
+        public void AddEvent(string parameter, string methodName, float seconds) => events.Add((parameter, methodName, seconds));
+
+        void Fire(string parameter)
+        {
+            foreach (var (_, method, seconds) in events.Where(e => e.parameter == parameter))
+                Engine.Invoke(this, () => gameObject.SendMessage(method), seconds, 0);
+        }
     }
 
     public struct AnimatorStateInfo

@@ -130,7 +130,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, () => Engine.Call(this, methodName), time, repeatRate);
     }
 
     public class Coroutine

@@ -178,10 +178,10 @@ public class EnemyTests : GameTest
         Assert.True(anim.GetTrigger("Attack"));
         GameObject.Find("Archer").SendMessage("FireArrow");
         Assert.True(Played("Arrow"));
-        Assert.Equal(new Vector2(-10, 0), Get<Rigidbody2D>("Arrow").velocity);
+        Assert.Equal(new Vector2(-10, 0), Get<Rigidbody2D>("Arrow(Clone)").velocity);
         Run(0.6f);
         Assert.Equal(80, Health.currentHealth);
-        Assert.Null(GameObject.Find("Arrow"));
+        Assert.Null(GameObject.Find("Arrow(Clone)"));
     }
 
     [Fact]
@@ -209,7 +209,7 @@ public class EnemyTests : GameTest
         Assert.True(anim.GetTrigger("Idle"));
         GameObject.Find("Archer").SendMessage("FireArrow");
         Run(0.5f);
-        Assert.Null(GameObject.Find("Arrow"));
+        Assert.Null(GameObject.Find("Arrow(Clone)"));
         Assert.Equal(100, Health.currentHealth);
     }
 
@@ -285,7 +285,7 @@ public class EnemyTests : GameTest
         mud.gameObject.SendMessage("DieEvent");
         Engine.Step();
         Assert.Null(GameObject.Find("Boss"));
-        Assert.True(GameObject.Find("Key").GetComponent<Rigidbody2D>().velocity.y > 2.5f);
+        Assert.True(GameObject.Find("Key(Clone)").GetComponent<Rigidbody2D>().velocity.y > 2.5f);
     }
 
     [Fact]

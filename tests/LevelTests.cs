@@ -184,8 +184,8 @@ public class LevelTests : GameTest
         Assert.False(face.flipX);
         for (int i = 0; i < 5; i++)
         {
-            sweep.Add(X("Stone"));
-            Object.Destroy(GameObject.Find("Stone"));
+            sweep.Add(X("Stone(Clone)"));
+            Object.Destroy(GameObject.Find("Stone(Clone)"));
             Run(1);
         }
         Assert.Equal(new float[] { -1, 0, 1, 0, -1 }, sweep);
@@ -217,12 +217,12 @@ public class LevelTests : GameTest
         });
         Run(1);
         Assert.Equal(80, Get<PlayerHealth>().currentHealth);
-        Assert.Null(GameObject.Find("Stalagtite"));
+        Assert.Null(GameObject.Find("Stalagtite(Clone)"));
         Place("Player", 5, 0.9f);
         Run(2.5f);
-        Assert.NotNull(GameObject.Find("Stalagtite"));
+        Assert.NotNull(GameObject.Find("Stalagtite(Clone)"));
         Run(1.6f);
-        Assert.Null(GameObject.Find("Stalagtite"));
+        Assert.Null(GameObject.Find("Stalagtite(Clone)"));
     }
 
     [Fact]

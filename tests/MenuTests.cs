@@ -177,12 +177,21 @@ public class MenuTests : GameTest
         GameObject player = Player;
         Get<PlayerHealth>().TakeDamage(40);
         Object.Destroy(GameObject.Find("Enemy"));
+        Press(KeyCode.Escape);
         Get<PauseMenu>("PauseMenu").Restart();
         Run(1.1f);
         Assert.Equal("Level01", Scene);
         Assert.NotNull(GameObject.Find("Enemy"));
         Assert.Same(player, Player);
         Assert.Equal(100, Get<PlayerHealth>().currentHealth);
+        PausesOnOneEscape();
+    }
+
+    static void PausesOnOneEscape()
+    {
+        Press(KeyCode.Escape);
+        Assert.NotNull(GameObject.Find("PauseMenuUI"));
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
@@ -192,12 +201,18 @@ public class MenuTests : GameTest
         LoadScene("Level01");
         GameObject player = Player;
         Inventory.instance.SetCoins(4);
+        Press(KeyCode.Escape);
         Get<PauseMenu>("PauseMenu").LoadMenu();
         Assert.Equal(1, SaveSystem.LoadPlayer().currentLevel);
         Run(1);
         Assert.Equal("Menu", Scene);
         Assert.False(player);
         Assert.Equal(4, Inventory.instance.coinsCount);
+        Press(KeyCode.RightArrow, 25);
+        Press(KeyCode.Space);
+        Run(4);
+        Assert.Equal("Level01", Scene);
+        PausesOnOneEscape();
         Inventory.instance.SetCoins(6);
         Get<PauseMenu>("PauseMenu").quitGame();
         Assert.Equal(6, SaveSystem.LoadPlayer().coins);
@@ -295,11 +310,21 @@ public class MenuTests : GameTest
     {
         LoadScene("Menu");
         Object.Destroy(Player);
-        Engine.AddScene("Level07", () => { Scenes.Floor(-5, 5); Scenes.Spawn(2, 3).invinciblePlayer = true; });
+        Engine.AddScene("Level07", () =>
+        {
+            Scenes.Floor(-5, 5);
+            Scenes.Spawn(2, 3).invinciblePlayer = true;
+            Scenes.Block("CheckPoint", -3, 1, 0.5f, 2, 0, true).AddComponent<CheckPoint>();
+        });
         LoadScene("Level07");
         Assert.Equal(2, Player.transform.position.x);
         Assert.True(Get<PlayerHealth>().isInvincible);
         Assert.Equal(new Vector3(2, 4, -10), GameObject.Find("Main Camera").transform.position);
+        Run(1);
+        Place("Player", -3, 0.9f);
+        Engine.Step();
+        Assert.Equal(-3, GameObject.Find("PlayerSpawn").transform.position.x);
+        Assert.Equal(new Vector3(-3, 0.9f), Player.transform.position);
     }
 
     [Fact]

@@ -151,13 +151,17 @@ public class PlayerTests : GameTest
         Assert.Equal(-8, Body.velocity.x, 1);
         Assert.True(walker.spriteRenderer.flipX);
         Press(KeyCode.Space);
-        Engine.Step();
-        Assert.True(Player.transform.position.y > 1);
+        Run(0.2f);
+        Assert.True(Player.transform.position.y > 2.9f);
         Press(KeyCode.Space);
-        Assert.True(Body.velocity.y > 5);
+        Assert.Equal(12, Body.velocity.y, 3);
         Run(0.2f);
         Press(KeyCode.Space);
-        Assert.True(Body.velocity.y < 5);
+        Assert.True(Body.velocity.y < 11);
+        Place("Player", -5, 6.9f);
+        Body.velocity = Vector2.zero;
+        Run(1.5f);
+        Assert.Equal(0.9f, Player.transform.position.y, 2);
         Place("Player", 5, 0.9f);
         Press(KeyCode.UpArrow, 10);
         Assert.True(walker.animator.GetBool("isClimbing"));
@@ -177,7 +181,7 @@ public class PlayerTests : GameTest
         });
         Press(KeyCode.J);
         Assert.True(Get<Animator>().GetTrigger("Attack"));
-        Player.SendMessage("didAttackHitEvent");
+        Run(0.2f);
         Assert.True(Played("Player-sword"));
         Assert.Equal(50, Get<EnemyHealth>("Near").currentHealth);
         Assert.Equal(100, Get<EnemyHealth>("Far").currentHealth);
@@ -207,7 +211,7 @@ public class PlayerTests : GameTest
         Press(KeyCode.L);
         Assert.False(animator.GetTrigger("Attack") || animator.GetTrigger("Block"));
         Run(0.7f);
-        Assert.Null(GameObject.Find("Shuriken"));
+        Assert.Null(GameObject.Find("Shuriken(Clone)"));
         Run(0.5f);
         Press(KeyCode.J);
         Press(KeyCode.K);
@@ -236,11 +240,11 @@ public class PlayerTests : GameTest
     {
         OnFloor(() => { Scenes.Enemy("Enemy", 4, 0.75f); Boss(-4, 1); });
         Press(KeyCode.L);
-        Assert.Equal(new Vector2(10, 0), GameObject.Find("Shuriken").GetComponent<Rigidbody2D>().velocity);
+        Assert.Equal(new Vector2(10, 0), GameObject.Find("Shuriken(Clone)").GetComponent<Rigidbody2D>().velocity);
         Assert.True(Played("Shuriken"));
         Run(0.5f);
         Assert.Equal(50, Get<EnemyHealth>("Enemy").currentHealth);
-        Assert.Null(GameObject.Find("Shuriken"));
+        Assert.Null(GameObject.Find("Shuriken(Clone)"));
 
         Body.velocity = new Vector2(-0.5f, 0);
         Run(0.6f);
@@ -252,9 +256,9 @@ public class PlayerTests : GameTest
         Run(0.5f);
         Press(KeyCode.L);
         Run(1);
-        Assert.NotNull(GameObject.Find("Shuriken"));
+        Assert.NotNull(GameObject.Find("Shuriken(Clone)"));
         Run(0.4f);
-        Assert.Null(GameObject.Find("Shuriken"));
+        Assert.Null(GameObject.Find("Shuriken(Clone)"));
     }
 
     [Fact]
@@ -263,7 +267,7 @@ public class PlayerTests : GameTest
         OnFloor();
         Press(KeyCode.L);
         Run(1);
-        Assert.Null(GameObject.Find("Shuriken"));
+        Assert.Null(GameObject.Find("Shuriken(Clone)"));
     }
 
     [Fact]

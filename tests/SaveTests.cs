@@ -62,7 +62,7 @@ public class CoinAndSaveTests : GameTest
         Load(() => Scenes.Floor(-5, 5), "Menu");
         Get<PlayerHealth>().currentHealth = 40;
         Get<PlayerState>().LoadPlayer();
-        Assert.Contains("Save file not found", Log.ToString());
+        Assert.Contains("Save file not found: data.bin", Log.ToString());
         Assert.Equal(40, Get<PlayerHealth>().currentHealth);
         using (FileStream file = File.Create("data.bin")) new BinaryFormatter().Serialize(file, new NotPlayerData());
         Assert.Throws<SerializationException>(() => SaveSystem.LoadPlayer());
