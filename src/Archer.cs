@@ -123,6 +123,7 @@ public class Archer : MonoBehaviour
         FindObjectOfType<AudioManager>().Play("Arrow");
         Rigidbody2D arrowInstance;
         arrowInstance = Instantiate(arrow, firePosition.position, Quaternion.identity) as Rigidbody2D;
+        arrowInstance.GetComponent<Arrow>().damage = attackDamage;
 
         if (spriteRenderer.flipX == true)
         {   // Player on the left

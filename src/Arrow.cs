@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class Arrow : MonoBehaviour
 {
+    public int damage = 20;
+
     void OnTriggerEnter2D(Collider2D hit) {
         // Hits on anything not tagged Wall or Player leave the arrow flying.
         if (hit.gameObject.CompareTag("Wall"))
@@ -10,7 +12,7 @@ public class Arrow : MonoBehaviour
         }
         else if (hit.gameObject.CompareTag("Player"))
         {   // Bullet collided with player
-            hit.GetComponent<PlayerCombat>().takeDamageFromEnemy(20);
+            hit.GetComponent<PlayerCombat>().takeDamageFromEnemy(damage);
             Destroy(gameObject);
         }
     }

@@ -13,15 +13,25 @@ public class BuyItemHeal : MonoBehaviour
     public Sprite nextSprite;
 
     bool contact = false;
+    bool opened;
     public int cost;
 
     private void Awake()
     {
         controls = new InputControls();
 
-        // This callback never fires because the controls are not enabled, so E in Update is the
-        // working path.
+        // A press of E fires this and the E check in Update; the chest sells once, so it buys once.
         controls.Gameplay.Use.performed += ctx => Buy();
+    }
+
+    private void OnEnable()
+    {
+        controls.Gameplay.Enable();
+    }
+
+    private void OnDisable()
+    {
+        controls.Gameplay.Disable();
     }
 
     private void Start()
@@ -37,12 +47,13 @@ public class BuyItemHeal : MonoBehaviour
     }
 
     /// <summary>
-    /// Only contact and coin count are checked, so the chest can be bought again after opening.
+    /// Needs contact and enough coins, and sells once: an opened chest sells nothing more.
     /// </summary>
     private void Buy()
     {
-        if (contact && Inventory.instance.coinsCount >= cost)
+        if (contact && !opened && Inventory.instance.coinsCount >= cost)
         {
+            opened = true;
             spriteRenderer.sprite = nextSprite;
             // Removes the child objects, such as the chest's prompt or label.
             foreach (Transform child in transform)

@@ -13,6 +13,7 @@ public class BuyItemJumpPotion : MonoBehaviour
     public Sprite nextSprite;
 
     bool contact = false;
+    bool opened;
     public int cost;
 
     private void Awake()
@@ -20,6 +21,16 @@ public class BuyItemJumpPotion : MonoBehaviour
         controls = new InputControls();
 
         controls.Gameplay.Use.performed += ctx => Buy();
+    }
+
+    private void OnEnable()
+    {
+        controls.Gameplay.Enable();
+    }
+
+    private void OnDisable()
+    {
+        controls.Gameplay.Disable();
     }
 
     private void Start()
@@ -36,12 +47,13 @@ public class BuyItemJumpPotion : MonoBehaviour
     }
 
     /// <summary>
-    /// Repeat purchases compound the boost. Two buys give 1.4 × 1.4 = 1.96 times the jump.
+    /// Sells once; the boost multiplies the jump force the player has.
     /// </summary>
     private void Buy()
     {
-        if (contact && Inventory.instance.coinsCount >= cost)
+        if (contact && !opened && Inventory.instance.coinsCount >= cost)
         {
+            opened = true;
             spriteRenderer.sprite = nextSprite;
             foreach (Transform child in transform)
             {

@@ -13,6 +13,7 @@ public class BuyItemShield : MonoBehaviour
     public Sprite nextSprite;
 
     bool contact = false;
+    bool opened;
     public int cost;
 
     private void Awake()
@@ -20,6 +21,16 @@ public class BuyItemShield : MonoBehaviour
         controls = new InputControls();
 
         controls.Gameplay.Use.performed += ctx => Buy();
+    }
+
+    private void OnEnable()
+    {
+        controls.Gameplay.Enable();
+    }
+
+    private void OnDisable()
+    {
+        controls.Gameplay.Disable();
     }
 
     private void Start()
@@ -35,12 +46,13 @@ public class BuyItemShield : MonoBehaviour
     }
 
     /// <summary>
-    /// Purchase requires the player to be inside the trigger and to have at least cost coins.
+    /// Purchase requires the player to be inside the trigger and to have at least cost coins, once.
     /// </summary>
     private void Buy()
     {
-        if (contact && Inventory.instance.coinsCount >= cost)
+        if (contact && !opened && Inventory.instance.coinsCount >= cost)
         {
+            opened = true;
             spriteRenderer.sprite = nextSprite;
             foreach (Transform child in transform)
             {

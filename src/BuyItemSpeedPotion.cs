@@ -12,6 +12,7 @@ public class BuyItemSpeedPotion : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     public Sprite nextSprite;
     bool contact = false;
+    bool opened;
     public int cost;
 
     private void Awake()
@@ -19,6 +20,16 @@ public class BuyItemSpeedPotion : MonoBehaviour
         controls = new InputControls();
 
         controls.Gameplay.Use.performed += ctx => Buy();
+    }
+
+    private void OnEnable()
+    {
+        controls.Gameplay.Enable();
+    }
+
+    private void OnDisable()
+    {
+        controls.Gameplay.Disable();
     }
 
     private void Start()
@@ -34,12 +45,13 @@ public class BuyItemSpeedPotion : MonoBehaviour
     }
 
     /// <summary>
-    /// Each purchase compounds, so two buys give 1.35 × 1.35 ≈ 1.82 times the speed.
+    /// Sells once; the boost multiplies the speeds the player has.
     /// </summary>
     private void Buy()
     {
-        if (contact && Inventory.instance.coinsCount >= cost)
+        if (contact && !opened && Inventory.instance.coinsCount >= cost)
         {
+            opened = true;
             spriteRenderer.sprite = nextSprite;
             foreach (Transform child in transform)
             {

@@ -62,6 +62,8 @@ public class ChangeMenu : MonoBehaviour
         if (other.gameObject.tag == "Player")
         {
             text.color = Color.white;
+            // Stops a countdown still running, so a quick return runs one fresh countdown.
+            if (timer > 0) StopAllCoroutines();
             isPlayerColliding = false;
             // Resets timer to 18 on exit, overwriting any value set in the inspector.
             timer = 18.0f;

@@ -36,13 +36,14 @@ public class Kamikaze : MonoBehaviour
     {
         if (seePlayer())
         {
-            // hasExploded is set before the coroutine starts so the explosion happens only once.
+            // hasExploded is set before the coroutine starts so the explosion happens only once, and
+            // the kamikaze stops running at the player while it waits to explode.
             if (canExplode() && !hasExploded)
             {
                 hasExploded = true;
                 StartCoroutine(Explode());
             }
-            else
+            else if (!hasExploded)
             {
                 runToPlayer();
             }

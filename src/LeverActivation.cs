@@ -41,7 +41,7 @@ public class LeverActivation : MonoBehaviour
 
     void Update()
     {
-        if(cameraMoves == true)
+        if(cameraMoves == true && itemToShow != null)
         {
             // Keeps the camera's own z so the pan only moves in x and y and the view depth is
             // unchanged.
@@ -89,7 +89,7 @@ public class LeverActivation : MonoBehaviour
     /// <summary>
     /// The timer starts at 4 and drops by 0.1 about every 0.1 s, so the loop runs about 40 ticks
     /// (around 4 s). The item is destroyed once the timer reaches 0.5, about 3.5 s in, so the
-    /// camera is already looking at it.
+    /// camera is already looking at it and stays there until the countdown ends.
     /// </summary>
     public IEnumerator StartCountdown(float countdownValue = 10)
     {

@@ -40,10 +40,11 @@ public class Levier : MonoBehaviour
 
     void open()
     {
-        // Only the contact flag gates this lever. Disabling the collider below keeps the player
-        // from re-entering, but contact itself stays true.
+        // Only the contact flag gates this lever. It is cleared here, and disabling the collider
+        // below keeps the player from re-entering, so the lever works once.
         if (contact)
         {
+            contact = false;
             transform.position += new Vector3(-0.2f, -0.18f, 0);
             spriteRenderer.sprite = nextSprite;
             doorS.open = true;

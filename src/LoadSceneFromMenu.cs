@@ -86,6 +86,8 @@ public class LoadSceneFromMenu : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
         {
+            // Stops a countdown still running, so a quick return runs one fresh countdown.
+            if (timer > 0) StopAllCoroutines();
             isPlayerColliding = false;
             // Leaving the trigger sets the countdown back to its full 18 ticks for the next entry.
             timer = 18;

@@ -76,6 +76,8 @@ public class LoadSpecificLevel : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
         {
+            // Stops a countdown still running, so a quick return runs one fresh countdown.
+            if (timer > 0) StopAllCoroutines();
             isPlayerColliding = false;
             timer = 18;
             slider.gameObject.SetActive(false);

@@ -22,13 +22,13 @@ public class LoadSpecificScene : MonoBehaviour
         playerHealth = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerHealth>();
     }
     /// <summary>
-    /// There is no guard against entering again, so each entry resets the level, saves, and starts
-    /// another load.
+    /// The first entry turns the trigger off, so entering again during the fade starts nothing.
     /// </summary>
     void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.CompareTag("Player"))
         {
+            GetComponent<Collider2D>().enabled = false;
             // Health is reset and the state is updated before saving, so the saved data reflects
             // the finished level.
             playerHealth.ResetLevel();

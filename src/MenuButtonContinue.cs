@@ -55,6 +55,8 @@ public class MenuButtonContinue : MonoBehaviour
         if (other.gameObject.tag == "Player" && canContinue)
         {
             text.color = Color.white;
+            // Stops a countdown still running, so a quick return runs one fresh countdown.
+            if (timer > 0) StopAllCoroutines();
             isPlayerColliding = false;
             timer = 18;
             slider.gameObject.SetActive(false);

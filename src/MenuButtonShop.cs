@@ -41,6 +41,8 @@ public class MenuButtonShop : MonoBehaviour
         if (other.gameObject.tag == "Player")
         {
             text.color = Color.white;
+            // Stops a countdown still running, so a quick return runs one fresh countdown.
+            if (timer > 0) StopAllCoroutines();
             isPlayerColliding = false;
             timer = 18;
             slider.gameObject.SetActive(false);

@@ -33,6 +33,8 @@ public class OpenDoor : MonoBehaviour
     {
         if(collision.CompareTag("Player") && open)
         {
+            // Turned off so that entering again during the fade starts nothing.
+            GetComponent<Collider2D>().enabled = false;
             // Health is refilled before saving, so the saved state starts the next level full.
             playerHealth.ResetLevel();
             player.SavePlayer();

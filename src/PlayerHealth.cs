@@ -91,12 +91,12 @@ public class PlayerHealth : MonoBehaviour
                 StartCoroutine(HandleIncincibilityDelay());
             }
 
-        }
-        // Checked even while invincible, so health already at or below 0 restarts Respawn on each
-        // hit.
-        if (currentHealth <= 0)
-        {
-            StartCoroutine(Respawn());
+            // Checked only for a hit that did damage, so hits during the invincibility that follows
+            // do not start Respawn again.
+            if (currentHealth <= 0)
+            {
+                StartCoroutine(Respawn());
+            }
         }
     }
 

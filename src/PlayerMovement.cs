@@ -157,8 +157,9 @@ public class PlayerMovement : MonoBehaviour
 
     void HookShot()
     {
-        //Get closest hook spot within range
-        hookSpot = getClosestHookSpot();
+        //Get closest hook spot within range; while attached, keep the anchor so the rope lets go
+        if (!rope.enabled)
+            hookSpot = getClosestHookSpot();
         //If an hook spot is within range
         if (hookSpot != Vector2.zero)
             rope.enabled = !rope.enabled;   //Attach or release the rope

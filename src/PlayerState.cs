@@ -28,13 +28,13 @@ public class PlayerState : MonoBehaviour
 
     void Start()
     {
-        // Outside the menu, the current stats are saved before loading, so the load reads back the
-        // state that was just written.
+        // The save is loaded first. Outside the menu the stats are then saved with this level, so
+        // the file keeps the progress it held and records the level reached.
+        LoadPlayer();
         if (SceneManager.GetActiveScene().name != "Menu")
         {
             SavePlayer();
         }
-        LoadPlayer();
     }
 
     public void UpdateData()

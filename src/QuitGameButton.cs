@@ -26,8 +26,7 @@ public class QuitGameButton : MonoBehaviour
     public IEnumerator StartCountdown(float countdownValue = 10)
     {
         float timerMax = timer;
-        // Leaving the trigger ends the loop. Re-entering starts a new coroutine, and an old one
-        // still waiting may keep running beside it.
+        // Leaving the trigger stops the loop; re-entering starts a fresh one.
         while (timer > 0 && isPlayerColliding)
         {
             slider.value = timerMax - timer;
@@ -44,6 +43,8 @@ public class QuitGameButton : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
         {
+            // Stops a countdown still running, so a quick return runs one fresh countdown.
+            if (timer > 0) StopAllCoroutines();
             isPlayerColliding = false;
             // Resets the countdown to 18 ticks, whatever the inspector value was.
             this.timer = 18;

@@ -31,10 +31,10 @@ public static class SaveSystem
         {
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new PlayerDataBinder();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
-            // A file with any type other than PlayerData makes the binder throw. A type mismatch
-            // after a successful read gives null.
+            // A file with any type other than PlayerData makes the binder throw, and the stream is
+            // closed on the way out. A type mismatch after a successful read gives null.
             PlayerData data = formatter.Deserialize(stream) as PlayerData;
             stream.Close();
 

@@ -8,13 +8,17 @@ public class Sign : MonoBehaviour
 
 
     /// <summary>
-    /// Awake hides the box. With several Signs, GameObject.Find only sees the active box, so every
-    /// later Sign gets null.
+    /// GameObject.Find only sees the active box, so it is hidden in Start, once every Sign has found
+    /// it in Awake.
     /// </summary>
     void Awake()
     {
         player = GameObject.Find("Player");
         dialogBox = GameObject.Find("DialogBox");
+    }
+
+    void Start()
+    {
         dialogBox.SetActive(false);
     }
 

@@ -20,6 +20,8 @@ public class TemporaryPlatform : MonoBehaviour
         if (other.transform.CompareTag("Player") && other.transform.position.y > this.transform.position.y)
         {
             isPlayerColliding = true;
+            // A fade still waiting from an earlier landing is replaced, so only one runs.
+            StopAllCoroutines();
             StartCoroutine(destroyTiming());
         }
     }

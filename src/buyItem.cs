@@ -8,14 +8,25 @@ public class buyItem : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     public Sprite nextSprite;
     bool contact;
+    bool opened;
     public int cost;
 
     private void Awake()
     {
         controls = new InputControls();
-        // Buying is bound to both the Use action and the E key. controls is never enabled here, so
-        // only the E key path runs.
+        // Buying is bound to both the Use action and the E key. A press that fires both buys once,
+        // as the chest sells only once.
         controls.Gameplay.Use.performed += ctx => Buy();
+    }
+
+    private void OnEnable()
+    {
+        controls.Gameplay.Enable();
+    }
+
+    private void OnDisable()
+    {
+        controls.Gameplay.Disable();
     }
 
     // Start is called before the first frame update
@@ -38,11 +49,11 @@ public class buyItem : MonoBehaviour
     void Buy()
     {
         // Needs the player standing in the trigger and enough coins.
-        if(contact == true && Inventory.instance.coinsCount >= cost)
+        if(contact == true && !opened && Inventory.instance.coinsCount >= cost)
         {
+            opened = true;
             spriteRenderer.sprite = nextSprite;
-            // The children are removed, so a second purchase is only blocked if nextSprite changes
-            // nothing else. contact remains true.
+            // The children are removed, and opened blocks a second purchase.
             foreach (Transform child in transform)
             {
                 GameObject.Destroy(child.gameObject);

@@ -111,10 +111,11 @@ public class oldPlayerMovement : MonoBehaviour
     void HandleHookShot() {
         if (Input.GetKeyDown(KeyCode.R))
         {
-            hookSpot = getClosestHookSpot();
+            if (!rope.enabled)
+                hookSpot = getClosestHookSpot();
 
             // getClosestHookSpot returns Vector2.zero when no anchor qualifies, so R with nothing
-            // in range leaves the rope as it is; otherwise R toggles it on or off.
+            // in range leaves the rope off; while it is on, R keeps its anchor and lets go.
             if (hookSpot != Vector2.zero)
             {
                 rope.enabled = !rope.enabled;

@@ -130,6 +130,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, () => Engine.Call(this, methodName), time, repeatRate);
     }
 

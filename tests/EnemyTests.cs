@@ -225,7 +225,9 @@ public class EnemyTests : GameTest
         Assert.True(kamikaze.anim.GetTrigger("Stop"));
         Assert.True(Played("Explode"));
         kamikaze.anim.ResetTrigger("Stop");
+        float x = X("Kamikaze");
         Run(0.5f);
+        Assert.Equal(x, X("Kamikaze"));
         Assert.True(kamikaze.VFX.GetTrigger("Explosion"));
         Assert.False(kamikaze.anim.GetTrigger("Stop"));
         GameObject.Find("Kamikaze").SendMessage("DidExplosionHit");

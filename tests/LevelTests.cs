@@ -19,6 +19,10 @@ public class LevelTests : GameTest
             Run(0.1f);
             Press(KeyCode.E);
         }
+        Press(KeyCode.E);
+        Place("Player", 3, 0.9f);
+        Run(0.1f);
+        Press(KeyCode.E);
         Assert.Equal(5, Inventory.instance.coinsCount);
         Assert.Equal((2, 100, 50), (movement.airJumpMax, health.currentHealth, health.currentShield));
         Assert.Equal(8 * 1.4f, movement.jumpForce, 3);
@@ -201,7 +205,10 @@ public class LevelTests : GameTest
         Place("Player", 0, 4.2f);
         Run(1.2f);
         Assert.Equal(0.6f, Get<SpriteRenderer>("Temporary").color.a, 3);
-        Run(1.5f);
+        Get<Rigidbody2D>().velocity = new Vector2(0, 1);
+        Run(0.9f);
+        Assert.NotNull(GameObject.Find("Temporary"));
+        Run(1);
         Assert.Null(GameObject.Find("Temporary"));
     }
 
@@ -254,7 +261,12 @@ public class LevelTests : GameTest
     [Fact]
     public void J24_ASignShowsItsDialogBoxWhileThePlayerIsInside()
     {
-        OnFloor(() => { Scenes.Make("DialogBox", 0, 3); Scenes.Block("Sign", 3, 1, 1, 2, 0, true).AddComponent<Sign>(); });
+        OnFloor(() =>
+        {
+            Scenes.Make("DialogBox", 0, 3);
+            foreach (float x in new[] { 3f, -3f })
+                Scenes.Block("Sign", x, 1, 1, 2, 0, true).AddComponent<Sign>();
+        });
         Assert.Null(GameObject.Find("DialogBox"));
         Place("Player", 3, 0.9f);
         Run(0.1f);
@@ -262,6 +274,9 @@ public class LevelTests : GameTest
         Place("Player", 0, 0.9f);
         Run(0.1f);
         Assert.Null(GameObject.Find("DialogBox"));
+        Place("Player", -3, 0.9f);
+        Run(0.1f);
+        Assert.NotNull(GameObject.Find("DialogBox"));
     }
 
     [Fact]

@@ -9,7 +9,7 @@ public class MenuTests : GameTest
 {
     static string Scene => SceneManager.GetActiveScene().name;
 
-    static void Save(int maxLevel, int coins = 0)
+    internal static void Save(int maxLevel, int coins = 0)
     {
         var holder = new GameObject("Save");
         holder.SetActive(false);

@@ -73,6 +73,7 @@ public class PlayerTests : GameTest
         Assert.Equal(new Vector2(-1, 3), Get<DistanceJoint2D>().connectedAnchor);
         Assert.True(Get<LineRenderer>().enabled);
         Assert.Equal(new Vector3(-1, 3), Get<LineRenderer>().GetPosition(1));
+        Place("Player", 0, 4.5f);
         Press(KeyCode.R);
         Assert.False(Get<DistanceJoint2D>().enabled);
 
@@ -121,7 +122,10 @@ public class PlayerTests : GameTest
         Run(0.2f);
         Press(KeyCode.R);
         Assert.True(old.rope.enabled);
+        Place("Player", 0, 4.5f);
         Press(KeyCode.R);
+        Assert.False(old.rope.enabled);
+        Run(1.2f);
         Press(KeyCode.Space);
         Assert.True(Played("Jump2"));
         Run(0.3f);

@@ -39,8 +39,10 @@ public class CoinAndSaveTests : GameTest
     [Fact]
     public void J11_ALevelSavesAtStartAndLaunchGameLoadsTheSavedStateBack()
     {
+        MenuTests.Save(5, 7);
         Load(() => Scenes.Floor(-5, 5), "Level03");
-        Assert.Equal(3, SaveSystem.LoadPlayer().currentLevel);
+        PlayerData saved = SaveSystem.LoadPlayer();
+        Assert.Equal((3, 5, 7), (saved.currentLevel, saved.maxLevel, saved.coins));
         var (state, health, movement) = (Get<PlayerState>(), Get<PlayerHealth>(), Get<PlayerMovement>());
         (health.currentHealth, health.currentShield, movement.airJumpMax, Inventory.instance.coinsCount) = (70, 20, 2, 9);
         state.SavePlayer();
@@ -50,7 +52,7 @@ public class CoinAndSaveTests : GameTest
         Inventory.instance.SetCoins(0);
         Scenes.Make("LaunchGame", 0, 0).AddComponent<LaunchGame>();
         Engine.Step();
-        Assert.Equal((3, 70, 20, 2, 9, 3), (state.currentLevel, health.currentHealth, health.currentShield, movement.airJumpMax, Inventory.instance.coinsCount, state.maxLevel));
+        Assert.Equal((3, 70, 20, 2, 9, 5), (state.currentLevel, health.currentHealth, health.currentShield, movement.airJumpMax, Inventory.instance.coinsCount, state.maxLevel));
     }
 
     [Serializable]
